@@ -1,0 +1,9 @@
+using EasyBill.Model.DataManager;
+
+namespace EasyBill.Forms
+{
+    /// <summary>
+    /// Callback that receives a CONTO.
+    /// </summary>
+    public delegate void InvokeContoDelegate(CONTO conto);
+}
