@@ -3,9 +3,7 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 
 using EasyBill.Model;
-using EasyBill.Forms.ListView;
 using EasyBill.Forms.Utils;
-using EasyBill.Utils;
 using EasyBill.Comunication.Socket;
 
 using EasyBill.Model.Instances;

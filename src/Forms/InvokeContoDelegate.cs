@@ -1,4 +1,4 @@
-using EasyBill.Model.DataManager;
+using static EasyBill.Model.DataManager;
 
 namespace EasyBill.Forms
 {

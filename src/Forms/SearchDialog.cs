@@ -353,6 +353,7 @@ namespace EasyBill.Forms
             this.listBox.Name = "listBox";
             this.listBox.Size = new System.Drawing.Size(228, 162);
             this.listBox.TabIndex = 9;
+            this.listBox.KeyUp += new System.Windows.Forms.KeyEventHandler(this.listBox_SelectedIndexChanged);
             // 
             // bCancel
             // 

@@ -17,6 +17,15 @@ namespace EasyBill.Model {
         }
         private List<Article> articles = new List<Article>();
 
+        /// <summary>
+        /// COMBO_TYPE or BUTTON_TYPE: how the order screen shows the articles.
+        /// </summary>
+        public string Type
+        {
+            get { return type; }
+            set { type = value; }
+        }
+
         public Category() { }
 
         public Category(int code) : base(code) {

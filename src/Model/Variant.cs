@@ -1,0 +1,26 @@
+using System;
+
+namespace EasyBill.Model
+{
+    [Serializable]
+    public class Variant : BaseData
+    {
+        public Variant()
+        {
+        }
+
+        public Variant(int code)
+            : base(code)
+        {
+            this.Kind = (int)BUTTON_KIND.VARIANT;
+        }
+
+        /// <summary>
+        /// Similarity is decided by code alone, as for messages.
+        /// </summary>
+        public bool IsSimilar(Variant vToCheck)
+        {
+            return this.Code == vToCheck.Code;
+        }
+    }
+}
