@@ -76,6 +76,30 @@ namespace EasyBill.Tests
             return File.Exists(path) ? File.ReadAllText(path) : "";
         }
 
+        /// <summary>
+        /// Opens the order screen on a table, as a tap on its button does, runs the action once the
+        /// table is open, then closes the screen with Chiudi.
+        /// </summary>
+        protected static OrderDialog Order(int code, Action<OrderDialog> action)
+        {
+            OrderDialog dialog = null;
+            Ui.On<OrderDialog>(delegate(OrderDialog d)
+            {
+                System.Windows.Forms.Application.DoEvents();
+                action(d);
+                if (d.Visible)
+                    Ui.Click("Chiudi", d);
+            });
+            Ui.Run(delegate
+            {
+                dialog = new OrderDialog();
+                dialog.SelTable = Table(code);
+                dialog.ShowDialog();
+            });
+            Ui.Drop<OrderDialog>();
+            return dialog;
+        }
+
         public virtual void Dispose()
         {
             Server.Stop();

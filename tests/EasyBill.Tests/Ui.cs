@@ -108,6 +108,13 @@ namespace EasyBill.Tests
                 }));
         }
 
+        /// <summary>Forgets the handlers of T that no dialog took.</summary>
+        public static void Drop<T>()
+        {
+            lock (handlers)
+                handlers.RemoveAll(delegate(KeyValuePair<Type, Action<Form>> h) { return h.Key == typeof(T); });
+        }
+
         public static int Pending
         {
             get { lock (handlers) return handlers.Count; }
@@ -141,15 +148,20 @@ namespace EasyBill.Tests
                 handlers.RemoveAt(index);
             }
             handled.Add(top);
-            try
+            // Run outside the tick: Mono fires no tick while one runs, and the action may open
+            // dialogs of its own.
+            invoker.BeginInvoke((MethodInvoker)delegate
             {
-                action(top);
-            }
-            catch (Exception error)
-            {
-                failure = error;
-                top.DialogResult = DialogResult.Abort;
-            }
+                try
+                {
+                    action(top);
+                }
+                catch (Exception error)
+                {
+                    failure = error;
+                    top.DialogResult = DialogResult.Abort;
+                }
+            });
         }
 
         /// <summary>Calls a control's protected handler, as a tap or a key would.</summary>
