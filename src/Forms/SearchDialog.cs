@@ -361,7 +361,7 @@ namespace EasyBill.Forms
             this.bCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             this.bCancel.Location = new System.Drawing.Point(122, 226);
             this.bCancel.Name = "bCancel";
-            this.bCancel.Size = new System.Drawing.Size(84, 20);
+            this.bCancel.Size = new System.Drawing.Size(84, 22);
             this.bCancel.TabIndex = 13;
             this.bCancel.Text = "Cancel";
             
@@ -372,7 +372,7 @@ namespace EasyBill.Forms
             this.bOk.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.bOk.Location = new System.Drawing.Point(32, 226);
             this.bOk.Name = "bOk";
-            this.bOk.Size = new System.Drawing.Size(84, 20);
+            this.bOk.Size = new System.Drawing.Size(84, 22);
             this.bOk.TabIndex = 12;
             this.bOk.Text = "Ok";
             

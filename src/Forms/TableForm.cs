@@ -753,7 +753,7 @@ namespace EasyBill.Forms
             // 
             // bLibera
             // 
-            this.bLibera.Font = new Font("Tahoma", 9F, FontStyle.Regular);
+            this.bLibera.Font = new Font("Tahoma", 8F, FontStyle.Regular);
             this.bLibera.Location = new Point(66, 0);
             this.bLibera.Name = "bLibera";
             this.bLibera.Size = new Size(56, 20);
@@ -763,7 +763,7 @@ namespace EasyBill.Forms
             // 
             // bAggSala
             // 
-            this.bAggSala.Font = new Font("Tahoma", 9F, FontStyle.Regular);
+            this.bAggSala.Font = new Font("Tahoma", 8F, FontStyle.Regular);
             this.bAggSala.Location = new Point(0, 0);
             this.bAggSala.Name = "bAggSala";
             this.bAggSala.Size = new Size(66, 20);
@@ -789,7 +789,7 @@ namespace EasyBill.Forms
             this.bConferma.Enabled = false;
             this.bConferma.Location = new Point(3, 13);
             this.bConferma.Name = "bConferma";
-            this.bConferma.Size = new Size(72, 20);
+            this.bConferma.Size = new Size(72, 22);
             this.bConferma.TabIndex = 26;
             this.bConferma.Text = "Conferma";
             this.bConferma.Visible = false;
