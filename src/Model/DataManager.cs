@@ -380,7 +380,8 @@ namespace EasyBill.Model
                 }
                 else if (field.StartsWith(MessageInstance.SERVER_PREFIX))
                 {
-                    Message message = messages.Find(delegate(Message m) { return m.Code == Convert.ToInt32(value); });
+                    int code = Convert.ToInt32(value);
+                    Message message = messages.Find(delegate(Message m) { return m.Code == code; });
                     if (message != null)
                         line.SelMessages.Add(new MessageInstance(message));
                 }
