@@ -1,6 +1,4 @@
 using System;
-using System.IO;
-using System.Xml.Serialization;
 
 namespace EasyBill.Model
 {
@@ -78,11 +76,7 @@ namespace EasyBill.Model
         /// </summary>
         public static void Serialize(BaseData data)
         {
-            XmlSerializer serializer = new XmlSerializer(data.GetType());
-            using (StreamWriter writer = new StreamWriter(data.GetXMLPath()))
-            {
-                serializer.Serialize(writer, data);
-            }
+            DataManager.Write(data.GetXMLPath(), data);
         }
     }
 }

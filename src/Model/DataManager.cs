@@ -126,9 +126,12 @@ namespace EasyBill.Model
             }
         }
 
-        private static void Write<T>(string path, T data)
+        /// <summary>
+        /// Writes the object as XML, by its own type, to the file.
+        /// </summary>
+        internal static void Write(string path, object data)
         {
-            XmlSerializer serializer = new XmlSerializer(typeof(T));
+            XmlSerializer serializer = new XmlSerializer(data.GetType());
             using (StreamWriter writer = new StreamWriter(path))
             {
                 serializer.Serialize(writer, data);
