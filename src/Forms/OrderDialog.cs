@@ -244,14 +244,14 @@ namespace EasyBill.Forms
 
         /// <summary>
         /// Adds a line of the article, or one more to the last line when that is an unsent line
-        /// like it.
+        /// like it, neither storno nor of a set menu.
         /// </summary>
         private void AddArticle(Article article)
         {
             ArticleInstance line = new ArticleInstance(article);
             List<ArticleInstance> lines = selTable.UserSelectedList;
             ArticleInstance last = lines.Count > 0 ? lines[lines.Count - 1] : null;
-            if (last != null && !last.Exported && line.IsSimilarTo(last))
+            if (last != null && !last.Exported && !last.Storno && last.MenuItemInstance == null && line.IsSimilarTo(last))
             {
                 last.Count++;
                 line = last;
@@ -411,7 +411,8 @@ namespace EasyBill.Forms
         }
 
         /// <summary>
-        /// Removes the selected unsent line, or the selected variant or message from its line.
+        /// Removes the selected unsent line, or the selected variant or message from its line; the
+        /// storno mark goes only with its whole line.
         /// </summary>
         private void iElimina_Click(object sender, EventArgs e)
         {
@@ -424,7 +425,7 @@ namespace EasyBill.Forms
             {
                 line.RemoveVariant((VariantInstance)row);
             }
-            else if (row is MessageInstance)
+            else if (row is MessageInstance && !((MessageInstance)row).Storno)
             {
                 line.RemoveMessage((MessageInstance)row);
             }
@@ -439,13 +440,14 @@ namespace EasyBill.Forms
         }
 
         /// <summary>
-        /// Cancels a sent line: an unsent copy of it, with its variants and messages, marked storno.
+        /// Cancels a sent line that is not itself a storno: an unsent copy of it, with its variants
+        /// and messages, marked storno.
         /// </summary>
         private void iStorno_Click(object sender, EventArgs e)
         {
             Messages.Beep();
             ArticleInstance line = SelectedLine();
-            if (line == null || !line.Exported || line.IsSpacer)
+            if (line == null || !line.Exported || line.IsSpacer || line.Storno)
                 return;
 
             ArticleInstance storno = new ArticleInstance(line.Article);

@@ -326,11 +326,14 @@ namespace EasyBill.Model
 
         /// <summary>
         /// Replaces the table's sent lines with those the server holds, decoded from the fields
-        /// SendOrder writes, and keeps the unsent ones after them.
+        /// SendOrder writes, and keeps the unsent ones after them. The server does not say which
+        /// waiter sent a line, so each field is read with the numbers of the waiter it matches,
+        /// the logged-in waiter first.
         /// </summary>
         public Table UpdateTableServer(Table table, string[] fields)
         {
-            WaiterConfiguration conf = GetCurrentWaiterConf();
+            List<WaiterConfiguration> confs = new List<WaiterConfiguration>(byCodeWaiterMap.Values);
+            confs.Insert(0, GetCurrentWaiterConf());
             List<ArticleInstance> lines = new List<ArticleInstance>();
             ArticleInstance line = null;
 
@@ -346,13 +349,16 @@ namespace EasyBill.Model
                 if (char.IsDigit(prefix))
                 {
                     int number = Convert.ToInt32(field);
+                    WaiterConfiguration conf = confs.Find(delegate(WaiterConfiguration c) { return c.Livello == number || c.Storno == number; });
+                    if (conf == null)
+                        continue;
                     if (number == conf.Livello)
                     {
                         line = new ArticleInstance();
                         line.IsSpacer = true;
                         lines.Add(line);
                     }
-                    else if (number == conf.Storno && line != null)
+                    else if (line != null)
                     {
                         line.Storno = true;
                     }
@@ -377,7 +383,7 @@ namespace EasyBill.Model
                 }
                 else if (field.StartsWith(VariantInstance.SERVER_PREFIX))
                 {
-                    VariantInstance variant = DecodeVariant(Convert.ToInt32(value), conf);
+                    VariantInstance variant = DecodeVariant(Convert.ToInt32(value), confs);
                     if (variant != null)
                         line.SelVariants.Add(variant);
                 }
@@ -413,25 +419,32 @@ namespace EasyBill.Model
         }
 
         /// <summary>
-        /// The inverse of VariantInstance.GetServerCode: takes off the waiter's offset that makes
-        /// the code a known variant, the largest first, and sets that offset's modifier.
+        /// The inverse of VariantInstance.GetServerCode: takes off the offset of the first waiter
+        /// that makes the code a known variant, that waiter's largest first, and sets that
+        /// offset's modifier; a code that is a variant as it is, with no waiter's offset, gets no
+        /// modifier.
         /// </summary>
-        private VariantInstance DecodeVariant(int code, WaiterConfiguration conf)
+        private VariantInstance DecodeVariant(int code, List<WaiterConfiguration> confs)
         {
-            int[] offsets = { conf.Cameriere_v_meno, conf.Cameriere_v_molto, conf.Cameriere_v_piu, conf.Cameriere_v_poco, 0 };
-            string[] modifiers = { VariantInstance.SENZA, VariantInstance.MOLTO, VariantInstance.CON, VariantInstance.POCO, null };
             VariantInstance best = null;
             int bestOffset = -1;
-            for (int i = 0; i < offsets.Length; i++)
+            foreach (WaiterConfiguration conf in confs)
             {
-                int variantCode = code - offsets[i];
-                Variant variant = variants.Find(delegate(Variant v) { return v.Code == variantCode; });
-                if (variant != null && offsets[i] > bestOffset)
+                int[] offsets = { 0, conf.Cameriere_v_meno, conf.Cameriere_v_molto, conf.Cameriere_v_piu, conf.Cameriere_v_poco };
+                string[] modifiers = { null, VariantInstance.SENZA, VariantInstance.MOLTO, VariantInstance.CON, VariantInstance.POCO };
+                for (int i = 0; i < offsets.Length; i++)
                 {
-                    best = new VariantInstance(variant);
-                    best.Modifier = modifiers[i];
-                    bestOffset = offsets[i];
+                    int variantCode = code - offsets[i];
+                    Variant variant = variants.Find(delegate(Variant v) { return v.Code == variantCode; });
+                    if (variant != null && offsets[i] > bestOffset)
+                    {
+                        best = new VariantInstance(variant);
+                        best.Modifier = modifiers[i];
+                        bestOffset = offsets[i];
+                    }
                 }
+                if (bestOffset > 0)
+                    break;
             }
             return best;
         }

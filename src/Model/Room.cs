@@ -14,11 +14,6 @@ namespace EasyBill.Model
         {
         }
 
-        public Room(int code)
-            : base(code)
-        {
-        }
-
         /// <summary>
         /// The tables of this room, in the natural order of their names (T2 before T10).
         /// </summary>

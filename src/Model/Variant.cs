@@ -9,12 +9,6 @@ namespace EasyBill.Model
         {
         }
 
-        public Variant(int code)
-            : base(code)
-        {
-            this.Kind = (int)BUTTON_KIND.VARIANT;
-        }
-
         /// <summary>
         /// Similarity is decided by code alone, as for messages.
         /// </summary>

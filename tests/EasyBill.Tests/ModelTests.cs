@@ -87,6 +87,10 @@ namespace EasyBill.Tests
             Assert.Equal(1, table.UserSelectedList[2].MenuItemInstance.Parent.MenuA.Id);
             Assert.True(table.UserSelectedList[3].Storno);
             Assert.False(first.Storno);
+
+            Login(3);
+            DataManager.GetInstance().UpdateTableServer(table, "T020|A002|V002|".Split('|'));
+            Assert.Equal("E    cipolla", table.UserSelectedList[0].SelVariants.Single().ToString());
         }
 
         [Fact]

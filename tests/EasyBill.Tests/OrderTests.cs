@@ -186,11 +186,13 @@ namespace EasyBill.Tests
                 TapArticle(d, "Caprese");
                 TapArticle(d, "Caprese");
                 TapArticle(d, "Spaghetti");
+                Show(d, "Primi");
+                TapArticle(d, "Spaghetti");
                 rows = Rows(d);
             });
 
             Assert.Equal(new[] { Messages.NEW_MENU, Messages.NEW_MENU }, Ui.Boxes);
-            Assert.Equal(new[] { "1  Bruschetta (Menù 1)", "1  Caprese (Menù 1)", "1  Spaghetti (Menù 1)" }, rows);
+            Assert.Equal(new[] { "1  Bruschetta (Menù 1)", "1  Caprese (Menù 1)", "1  Spaghetti (Menù 1)", "1  Spaghetti" }, rows);
         }
 
         [Fact]
@@ -257,6 +259,60 @@ namespace EasyBill.Tests
             Assert.Equal(new[] { "E 2  Bruschetta", "E 1  Caprese", "2  Bruschetta", "    Storno" }, rows);
             Assert.Contains("|A001+2|901|", Log());
             Assert.Equal(Messages.BILL_TOTAL + "6,00", Ui.Boxes.Last());
+        }
+
+        [Fact]
+        public void AStornoLineTakesNoNewArticleAndIsNeitherCancelledAgainNorTurnedIntoAnOrder()
+        {
+            List<string> afterElimina = null, afterTap = null;
+            Order(20, delegate(OrderDialog d)
+            {
+                Show(d, "Antipasti");
+                TapArticle(d, "Bruschetta");
+                Send(d);
+                SelectRow(d, "E 1  Bruschetta");
+                Ui.Click("Storno", d);
+                SelectRow(d, "    Storno");
+                Ui.Click("Elimina", d);
+                afterElimina = Rows(d);
+                SelectRow(d, "E 1  Bruschetta");
+                Ui.Click("Storno", d);
+                TapArticle(d, "Bruschetta");
+                afterTap = Rows(d);
+                Send(d);
+                SelectRow(d, "E -1  Bruschetta");
+                Ui.Click("Storno", d);
+            });
+
+            Assert.Equal(new[] { "E 1  Bruschetta" }, afterElimina);
+            Assert.Equal(new[] { "E 1  Bruschetta", "1  Bruschetta", "    Storno", "1  Bruschetta" }, afterTap);
+            Assert.Equal(3, Table(20).UserSelectedList.Count);
+            Assert.Empty(Table(20).GetToExportList());
+        }
+
+        [Fact]
+        public void AnotherWaiterSeesTheVariantsSpacerAndStornoOfASentTable()
+        {
+            Covers("1");
+            Pick("cipolla");
+            Order(10, delegate(OrderDialog d)
+            {
+                Show(d, "Antipasti");
+                TapArticle(d, "Caprese");
+                Ui.Click("con", d);
+                Ui.Click("Separatore", d);
+                Send(d);
+                SelectRow(d, "E 1  Caprese");
+                Ui.Click("Storno", d);
+                Send(d);
+            });
+            Login(2);
+            Table(10).UserSelectedList.Clear();
+            List<string> rows = null;
+            Order(10, d => rows = Rows(d));
+
+            Assert.Equal(new[] { "E 1  Coperto", "E 1  Caprese", "E    con cipolla", "E " + BaseDataInstance.SEPARATOR,
+                "E -1  Caprese", "E    con cipolla" }, rows);
         }
 
         [Fact]
