@@ -168,7 +168,7 @@ namespace EasyBill.Comunication
         /// <summary>
         /// Sends the codes of the tables to join. The server answers ERROR, FINE, or the
         /// character-code sum of what it received. UNIONETAVOLIOK is sent only when that sum
-        /// matches.
+        /// matches; otherwise the join fails.
         /// </summary>
         public bool TableUnion(List<Forms.Buttons.TableButton> tables)
         {
@@ -219,6 +219,10 @@ namespace EasyBill.Comunication
                 if (ascii == getAsciiCount(cods))
                 {
                     outputMessage = socket.Send("DATA::UNIONETAVOLIOK");
+                }
+                else
+                {
+                    return false;
                 }
 
                 if (outputMessage.Message.Equals(ERROR))
@@ -287,6 +291,10 @@ namespace EasyBill.Comunication
                 if (ascii == getAsciiCount(cods))
                 {
                     outputMessage = socket.Send("DATA::DIVISIONETAVOLIOK");
+                }
+                else
+                {
+                    return false;
                 }
 
                 if (outputMessage.Message.Equals(ERROR))
@@ -566,7 +574,7 @@ namespace EasyBill.Comunication
         /// <summary>
         /// Payload is the table code, '-', the conto type number, '&gt;', and the waiter code. For
         /// example, table 4, type 1 and waiter 7 give "4-1&gt;7". RICHIESTACONTOOK is sent only if
-        /// the server echoes the payload exactly.
+        /// the server echoes the payload exactly; otherwise the request fails.
         /// </summary>
         public bool TableBill(Table table, DataManager.CONTO contoType)
         {
@@ -610,6 +618,10 @@ namespace EasyBill.Comunication
                 if (outputMessage.Message.Equals(message))
                 {
                     outputMessage = socket.Send("DATA::RICHIESTACONTOOK");
+                }
+                else
+                {
+                    return false;
                 }
 
                 if (outputMessage.Message.Equals(ERROR))

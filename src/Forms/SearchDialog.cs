@@ -100,7 +100,6 @@ namespace EasyBill.Forms
         /// </summary>
         public void SetList(List<BaseData> list)
         {
-            localList.Clear();
             localList = list;
         }
 
@@ -119,13 +118,13 @@ namespace EasyBill.Forms
         }
 
         /// <summary>
-        /// Filtering can only remove rows. When the text gets shorter, the full list is rebuilt
-        /// first and then filtered again. For example, going from "pa" to "p" repopulates and then
-        /// keeps the rows that start with "p".
+        /// Filtering can only remove rows. Unless the text only grew at its end, the full list is
+        /// rebuilt first and then filtered again. For example, going from "pa" to "p" or to "b"
+        /// repopulates and then keeps the rows that start with "p" or "b".
         /// </summary>
         private void tSearch_TextChanged(object sender, EventArgs e)
         {
-            if (keySearchString.Length > tSearch.Text.Length)
+            if (!tSearch.Text.ToLower().StartsWith(keySearchString.ToLower()))
                 PopulateList();
 
             keySearchString = tSearch.Text;
@@ -193,8 +192,7 @@ namespace EasyBill.Forms
         private Button bOk;
 
         /// <summary>
-        /// Index within the filtered rows, not within localList. It stays -1 until a selection
-        /// change is recorded.
+        /// Index within the filtered rows, not within localList; -1 while no row is selected.
         /// </summary>
         public int GetSelectedIndex()
         {
@@ -214,7 +212,7 @@ namespace EasyBill.Forms
             return bi.Item;
         }
 
-        private void listBox_SelectedIndexChanged(object sender, KeyEventArgs e)
+        private void listBox_SelectedIndexChanged(object sender, EventArgs e)
         {
             currSel = listBox.SelectedIndex;
         }
@@ -287,11 +285,13 @@ namespace EasyBill.Forms
         #region Windows Form Designer generated code
         private void InitializeComponent()
         {
+            this.components = new System.ComponentModel.Container();
             this.mainMenu1 = new System.Windows.Forms.MainMenu();
             this.iOrdina = new System.Windows.Forms.MenuItem();
             this.iDescrizione = new System.Windows.Forms.MenuItem();
             this.iCodice = new System.Windows.Forms.MenuItem();
             this.inputPanel1 = new Microsoft.WindowsCE.Forms.InputPanel();
+            this.components.Add(this.inputPanel1);
             this.panel2 = new System.Windows.Forms.Panel();
             this.tSearch = new System.Windows.Forms.TextBox();
             this.listBox = new System.Windows.Forms.ListBox();
@@ -353,7 +353,7 @@ namespace EasyBill.Forms
             this.listBox.Name = "listBox";
             this.listBox.Size = new System.Drawing.Size(228, 162);
             this.listBox.TabIndex = 9;
-            this.listBox.KeyUp += new System.Windows.Forms.KeyEventHandler(this.listBox_SelectedIndexChanged);
+            this.listBox.SelectedIndexChanged += new System.EventHandler(this.listBox_SelectedIndexChanged);
             // 
             // bCancel
             // 

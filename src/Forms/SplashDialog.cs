@@ -117,11 +117,15 @@ namespace EasyBill.Forms
             DialogResult result = dgAutentica.ShowDialog();
             if (result == DialogResult.Cancel)
             {
+                dgAutentica.Dispose();
                 bClose = true;
                 return true;
             }
             if (dgAutentica.GetCode() <= 0)
+            {
+                dgAutentica.Dispose();
                 return false;
+            }
 
             a.Cameriere = dgAutentica.GetCode();
             DataManager.GetInstance().SetApplication(a);

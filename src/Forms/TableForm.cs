@@ -167,11 +167,10 @@ namespace EasyBill.Forms
 
         /// <summary>
         /// Rebuilds every button of the selected room; a null room or table list returns early and
-        /// leaves the panel empty.
+        /// leaves the panel empty. Layout is suspended only once there are buttons to add.
         /// </summary>
         private void PopulateButtonPanel()
         {
-            this.SuspendLayout();
             mainPanel.ClearButtons();
             Room selRoom = (Room)comboRooms.SelectedItem;
             if (selRoom == null)
@@ -181,6 +180,7 @@ namespace EasyBill.Forms
             if (tables == null)
                 return;
             
+            this.SuspendLayout();
             foreach (Table table in tables)
             {
                 TableButton b = new TableButton(table);
@@ -249,11 +249,13 @@ namespace EasyBill.Forms
         
         /// <summary>
         /// Confirm sends the cached tables to the server; BeginInvoke lets the status label paint
-        /// before the remote call blocks.
+        /// before the remote call blocks. With no table picked yet it does nothing.
         /// </summary>
         private void bConferma_Click(object sender, EventArgs e)
         {
             Messages.Beep();
+            if (tableCache.Count == 0)
+                return;
             // disable button
             this.bConferma.Visible = false;
             this.lDescrBottom.Visible = true;
@@ -368,12 +370,13 @@ namespace EasyBill.Forms
         }
 
         /// <summary>
-        /// A button clicked twice is added twice here, because no duplicate check is made.
+        /// A button clicked twice is added only once.
         /// </summary>
         private void RemoveUnionTableCache()
         {
             this.selectedTableButton.ButtonStyle = ColorButton.ButtonStyles.Rectangle;
-            tableCache.Add(this.selectedTableButton);
+            if (!tableCache.Contains(this.selectedTableButton))
+                tableCache.Add(this.selectedTableButton);
         }
 
         private void RemoveUnionComplete()
@@ -475,6 +478,7 @@ namespace EasyBill.Forms
                 }
                 else
                 {
+                    orderDialog.Dispose();
                     orderDialog = null;
                     orderDialog = new OrderDialog();
                     this.Show();
@@ -557,6 +561,8 @@ namespace EasyBill.Forms
                     iPulSala_Click(this, new EventArgs());
                     break;
                 case 0xc3:
+                    // The room stays while the combo is locked by a join or split, or has no rooms.
+                    if (comboRooms.Enabled && comboRooms.Items.Count > 0)
                     {
                         int index = comboRooms.SelectedIndex;
                         // Room selection wraps from the last room to the first.
@@ -604,7 +610,10 @@ namespace EasyBill.Forms
             {
                 EasyBill.Model.DataManager.GetInstance().CleanAll();
                 Messages.ShowInfo("Ripristino sale effettuato");
+                // A join or split in progress drops the buttons it picked, which are rebuilt here.
+                this.RoolbackUnionTable();
                 this.PopulateButtonPanel();
+                this.RefreshTablePanel(false);
             }
         }
 

@@ -141,6 +141,7 @@ namespace EasyBill.Tests
 
             manager.Clean();
             Assert.True(manager.AddArticleInstance(menu, MenuLine(2), false));
+            Assert.False(MenuLine(1).IsSimilarTo(new ArticleInstance(Article(1))));
         }
 
         [Fact]

@@ -127,12 +127,15 @@ namespace EasyBill.Tests
             List<string> shown = null;
             Ui.On<SearchDialog>(delegate(SearchDialog s)
             {
+                List<BaseData> articles = new List<BaseData>(DataManager.GetInstance().Articles.Values);
+                s.SetList(articles);
+                s.SetList(articles);
                 Ui.Click("Codice", s);
+                Ui.Field<TextBox>(s, "tSearch").Text = "2";
                 Ui.Field<TextBox>(s, "tSearch").Text = "1";
                 ListBox list = Ui.Field<ListBox>(s, "listBox");
                 shown = list.Items.Cast<object>().Select(o => o.ToString()).ToList();
                 list.SelectedIndex = 1;
-                Ui.Raise(list, "OnKeyUp", new KeyEventArgs(Keys.Down));
                 Assert.Equal(1, s.GetSelectedIndex());
                 Ui.Tap(Ui.Field<Button>(s, "bOk"));
             });

@@ -1,6 +1,12 @@
 using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using EasyBill.Comunication;
+using EasyBill.Comunication.Socket;
 using EasyBill.Forms.Buttons;
 using EasyBill.Forms.Utils;
 using EasyBill.Model;
@@ -10,7 +16,8 @@ using Xunit;
 namespace EasyBill.Tests
 {
     /// <summary>
-    /// RemoteService's refusals and the till's own changes, against the billing stand-in.
+    /// RemoteService's refusals and the till's own changes, against the billing stand-in, and
+    /// replies that the stand-in never gives, from a scripted peer.
     /// </summary>
     public class ServerTests : TestBase
     {
@@ -23,6 +30,70 @@ namespace EasyBill.Tests
         {
             Table(table).UserSelectedList.Add(new ArticleInstance(DataManager.GetInstance().Articles[article]));
             return Ui.Get(() => RemoteService.GetInstance().SendOrder(Table(table)));
+        }
+
+        /// <summary>
+        /// A server of one connection that answers each request with the next reply, sending the
+        /// pieces of a reply between '~' the given milliseconds apart.
+        /// </summary>
+        private static int Peer(int pause, params string[] replies)
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Thread peer = new Thread(delegate()
+            {
+                try
+                {
+                    using (TcpClient client = listener.AcceptTcpClient())
+                    {
+                        NetworkStream stream = client.GetStream();
+                        foreach (string reply in replies)
+                        {
+                            stream.Read(new byte[4096], 0, 4096);
+                            string[] pieces = reply.Split('~');
+                            for (int i = 0; i < pieces.Length; i++)
+                            {
+                                Thread.Sleep(i == 0 ? 0 : pause);
+                                stream.Write(Encoding.ASCII.GetBytes(pieces[i]), 0, pieces[i].Length);
+                            }
+                        }
+                    }
+                }
+                catch (IOException)
+                {
+                }
+                listener.Stop();
+            });
+            peer.IsBackground = true;
+            peer.Start();
+            return ((IPEndPoint)listener.LocalEndpoint).Port;
+        }
+
+        [Fact]
+        public void AJoinSplitOrBillThatTheServerDoesNotConfirmFails()
+        {
+            List<TableButton> tables = new List<TableButton> { new TableButton(Table(1)), new TableButton(Table(2)) };
+
+            UsePort(Peer(0, "OK", "1", "OK"));
+            Assert.False(RemoteService.GetInstance().TableUnion(tables));
+            UsePort(Peer(0, "OK", "1", "OK"));
+            Assert.False(RemoteService.GetInstance().TableDivision(tables));
+            UsePort(Peer(0, "OK", "1-2>1", "OK"));
+            Assert.False(RemoteService.GetInstance().TableBill(Table(1), DataManager.CONTO.Conto));
+        }
+
+        [Fact]
+        public void AReplyInPiecesIsReadWholeAndALateOneIsNeverTakenForTheNext()
+        {
+            UsePort(Peer(100, "OK", "S1L|~2O|", "OK"));
+            Assert.True(RemoteService.GetInstance().RefreshTables());
+            Assert.Equal(Model.Table.NOTFREE, Table(2).State);
+
+            SocketClient socket = new SocketClient("127.0.0.1", Peer(6000, "~late", "next"));
+            Assert.True(socket.Open());
+            Assert.True(socket.Send("first").Error);
+            Assert.False(socket.Send("again").Message.StartsWith("late"));
+            socket.Close();
         }
 
         [Fact]

@@ -94,6 +94,9 @@ namespace EasyBill.Tests
             Assert.Equal("T1", Buttons()[0].Text);
             Key(0xC3);
             Assert.Equal(1, Ui.Get(() => rooms.SelectedIndex));
+            Menu("Unione Tavoli");
+            Key(0xC3);
+            Assert.Equal(1, Ui.Get(() => rooms.SelectedIndex));
         }
 
         [Fact]

@@ -110,8 +110,8 @@ namespace EasyBill.Comunication.Socket
 
             try
             {
-                // A one-shot 5 s timer aborts the worker and reports a timeout if the server has
-                // not replied in time.
+                // A one-shot 5 s timer aborts the worker, closes the connection and reports a
+                // timeout if the server has not replied in time.
                 this.timer = new System.Threading.Timer(new TimerCallback(this.ForceClose), null, 5000, Timeout.Infinite);
 
                 // Translate the passed message into ASCII and store it as a Byte array.
@@ -126,14 +126,14 @@ namespace EasyBill.Comunication.Socket
                 Int32 bytes = 0;
                 System.Globalization.CultureInfo ci = new System.Globalization.CultureInfo("it-IT",true);
 
-                // Reads until no more bytes are buffered, so a reply arriving in separate chunks
-                // after a pause can be cut short.
+                // Reads until no more bytes come within 300 ms, so a reply arriving in separate
+                // chunks after a short pause is read whole.
                 do
                 {
                     bytes = stream.Read(data, 0, data.Length);
                     responseData.AppendFormat(ci,"{0}", System.Text.Encoding.ASCII.GetString(data, 0, bytes));
                 }
-                while (stream.DataAvailable);
+                while (stream.DataAvailable || (client.Client.Poll(300000, SelectMode.SelectRead) && stream.DataAvailable));
 
                 // A zero-byte read means the server closed the connection, which is reported as a
                 // communication error.
@@ -169,8 +169,9 @@ namespace EasyBill.Comunication.Socket
         }
 
         /// <summary>
-        /// Runs on a timer thread. It replaces output with a timeout error and can race with a
-        /// reply written at the same moment.
+        /// Runs on a timer thread. It closes the connection, so a late reply is never read as the
+        /// answer to a later Send, and replaces output with a timeout error before Send may
+        /// return it.
         /// </summary>
         private void ForceClose(Object threadEvent)
         {
@@ -184,10 +185,11 @@ namespace EasyBill.Comunication.Socket
                 {
                 }
             }
-            this.completed = true;
+            this.Close();
             this.output = new OutputMessage();
             this.output.Error = true;
             this.output.Message = "Connection Server Timeout";
+            this.completed = true;
         }
 
 

@@ -13,6 +13,11 @@ namespace EasyBill.Forms.Buttons
     /// </summary>
     internal class TableButton : ColorButton
     {
+        /// <summary>
+        /// One font for every refresh of every table button, so none is allocated per refresh.
+        /// </summary>
+        private static readonly Font TableFont = new Font("Tahoma", 9, FontStyle.Bold);
+
         private Table table;
 
 
@@ -48,7 +53,7 @@ namespace EasyBill.Forms.Buttons
         {
             // Font and foreground are reset on every refresh so a previous state's colours never
             // carry over.
-            this.Font = new Font("Tahoma", 9, FontStyle.Bold);
+            this.Font = TableFont;
             this.ForeColor = Color.Black;
             switch (this.table.State) 
             {

@@ -61,8 +61,10 @@ namespace EasyBill.Model.Comparator
 
 	      while (true) 
           { 
-	        /* Only count the number of zeroes leading the last number compared */
-	        nza = nzb = 0;
+	        /* Only count the number of zeroes leading the last number compared; they are kept
+	           once both strings are exhausted */
+	        if (charAt(a, ia) != '*' || charAt(b, ib) != '*')
+	            nza = nzb = 0;
             
 	        ca = charAt(a, ia);
 	        cb = charAt(b, ib);

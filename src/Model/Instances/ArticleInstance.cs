@@ -281,7 +281,8 @@ namespace EasyBill.Model.Instances
             {
                 simile = this.article.IsSimilarTo(aiArticleInstance.Article);
                 // When only one side is exported, the menu side's menu article is compared with
-                // the exported side's article. Two lines without a menu link pass this step.
+                // the exported side's article; any other pair with a menu link on one side only
+                // is not similar. Two lines without a menu link pass this step.
                 if (!(this.MenuItemInstance == null) | !(aiArticleInstance.MenuItemInstance == null))
                 {
                     if (this.MenuItemInstance != null && aiArticleInstance.Exported)
@@ -290,6 +291,8 @@ namespace EasyBill.Model.Instances
                         simile = simile && aiArticleInstance.MenuItemInstance.Item.Article == this.Article;
                     else if (this.MenuItemInstance != null && aiArticleInstance.MenuItemInstance != null)
                         simile = simile && this.MenuItemInstance.Item.Article == aiArticleInstance.MenuItemInstance.Item.Article;
+                    else
+                        simile = false;
                 }
                 else
                     simile = simile && this.menuItemInstance == null && aiArticleInstance.MenuItemInstance == null;
