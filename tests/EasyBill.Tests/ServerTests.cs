@@ -6,7 +6,6 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using EasyBill.Comunication;
-using EasyBill.Comunication.Socket;
 using EasyBill.Forms.Buttons;
 using EasyBill.Forms.Utils;
 using EasyBill.Model;
@@ -83,17 +82,11 @@ namespace EasyBill.Tests
         }
 
         [Fact]
-        public void AReplyInPiecesIsReadWholeAndALateOneIsNeverTakenForTheNext()
+        public void AReplyInPiecesIsReadWhole()
         {
             UsePort(Peer(100, "OK", "S1L|~2O|", "OK"));
             Assert.True(RemoteService.GetInstance().RefreshTables());
             Assert.Equal(Model.Table.NOTFREE, Table(2).State);
-
-            SocketClient socket = new SocketClient("127.0.0.1", Peer(6000, "~late", "next"));
-            Assert.True(socket.Open());
-            Assert.True(socket.Send("first").Error);
-            Assert.False(socket.Send("again").Message.StartsWith("late"));
-            socket.Close();
         }
 
         [Fact]

@@ -110,8 +110,8 @@ namespace EasyBill.Comunication.Socket
 
             try
             {
-                // A one-shot 5 s timer aborts the worker, closes the connection and reports a
-                // timeout if the server has not replied in time.
+                // A one-shot 5 s timer aborts the worker and reports a timeout if the server has
+                // not replied in time.
                 this.timer = new System.Threading.Timer(new TimerCallback(this.ForceClose), null, 5000, Timeout.Infinite);
 
                 // Translate the passed message into ASCII and store it as a Byte array.
@@ -169,9 +169,8 @@ namespace EasyBill.Comunication.Socket
         }
 
         /// <summary>
-        /// Runs on a timer thread. It closes the connection, so a late reply is never read as the
-        /// answer to a later Send, and replaces output with a timeout error before Send may
-        /// return it.
+        /// Runs on a timer thread. It replaces output with a timeout error and can race with a
+        /// reply written at the same moment.
         /// </summary>
         private void ForceClose(Object threadEvent)
         {
@@ -185,11 +184,10 @@ namespace EasyBill.Comunication.Socket
                 {
                 }
             }
-            this.Close();
+            this.completed = true;
             this.output = new OutputMessage();
             this.output.Error = true;
             this.output.Message = "Connection Server Timeout";
-            this.completed = true;
         }
 
 
