@@ -443,12 +443,12 @@ namespace EasyBill.Comunication
 
                 // Only ArticleInstance entries produce fields; any other object in the list is
                 // skipped.
-                foreach (Object vito in table.GetToExportList())
+                foreach (Object item in table.GetToExportList())
                 {
 
-                    if (vito is ArticleInstance) //se vito e un articolo
+                    if (item is ArticleInstance) //se item e un articolo
                     {
-                        ArticleInstance articleInstance = (ArticleInstance)vito;
+                        ArticleInstance articleInstance = (ArticleInstance)item;
 
                         // A spacer is sent as the waiter's configured Livello number instead of an
                         // article code.
@@ -471,8 +471,8 @@ namespace EasyBill.Comunication
                             // are left out.
                             if (articleInstance.Storno)
                             {
-                                //Codice VITO
-                                foreach (VariantInstance varInst in ((ArticleInstance)vito).SelVariants)
+                                //Codice VARIANTE
+                                foreach (VariantInstance varInst in articleInstance.SelVariants)
                                 {
                                     code = varInst.GetServerCode();
                                     message += 'V' + code + '|';
@@ -492,8 +492,8 @@ namespace EasyBill.Comunication
                             }
                             else
                             {
-                                //Codice VITO
-                                foreach (VariantInstance varInst in ((ArticleInstance)vito).SelVariants)
+                                //Codice VARIANTE
+                                foreach (VariantInstance varInst in articleInstance.SelVariants)
                                 {
                                     code = varInst.GetServerCode();
                                     message += 'V' + code + '|';

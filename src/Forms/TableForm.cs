@@ -28,7 +28,7 @@ namespace EasyBill.Forms
         private Hashtable unionTableMap = new Hashtable();
 
         private Size myAutoScaleFactor;
-        private Size l_TableButtonSize;
+        private Size tableButtonSize;
 
         private IContainer components = null;
         private MainMenu BottomMenu;
@@ -86,13 +86,13 @@ namespace EasyBill.Forms
             int myPnlHeight = mySz.Height - (26 + this.pnlTop.Height + 1 + this.pnlBottom.Height + 1);
             // Example: with a 240 wide screen, Width is 238; with Separator 4 and MaxCol 7, (238 -
             // 32) / 7 gives 29 by integer division.
-            l_TableButtonSize.Width = Convert.ToInt32((mySz.Width - (this.mainPanel.Separator * (this.mainPanel.MaxCol + 1))) / this.mainPanel.MaxCol);
+            tableButtonSize.Width = Convert.ToInt32((mySz.Width - (this.mainPanel.Separator * (this.mainPanel.MaxCol + 1))) / this.mainPanel.MaxCol);
             // Height is 82.76% of the width, so 29 gives 24.
-            l_TableButtonSize.Height = Convert.ToInt32((82.76 * l_TableButtonSize.Width) / 100);
+            tableButtonSize.Height = Convert.ToInt32((82.76 * tableButtonSize.Width) / 100);
 
             // Integer division drops a partial last row, so no button is ever cut off at the
             // bottom.
-            this.mainPanel.MaxRow = Convert.ToInt32((myPnlHeight - mainPanel.Separator) / (l_TableButtonSize.Height + this.mainPanel.Separator));
+            this.mainPanel.MaxRow = Convert.ToInt32((myPnlHeight - mainPanel.Separator) / (tableButtonSize.Height + this.mainPanel.Separator));
 
         }
 
@@ -185,10 +185,10 @@ namespace EasyBill.Forms
             {
                 TableButton b = new TableButton(table);
                 // These scale lines are overwritten by the Size assignment below, so only
-                // l_TableButtonSize sets the final size.
+                // tableButtonSize sets the final size.
                 b.Height = b.Height * myAutoScaleFactor.Height;
                 b.Width  = b.Width * myAutoScaleFactor.Width;
-                b.Size = l_TableButtonSize;
+                b.Size = tableButtonSize;
                 b.Text = table.ToString();
                 b.TabStop = false;
                 this.mainPanel.AddButton(b);
@@ -293,7 +293,7 @@ namespace EasyBill.Forms
         {
             // se è in corso una unione/divisione annullo
             if (this.bConfermaArmed)
-                this.RoolbackUnionTable();
+                this.RollbackUnionTable();
             if (sender.Equals(this.iConto))
             {
                 this.iUnione.Checked = false;
@@ -397,7 +397,7 @@ namespace EasyBill.Forms
         /// Restores the look each cached button had before being picked: disabled for split, plain
         /// rectangle for join.
         /// </summary>
-        private void RoolbackUnionTable()
+        private void RollbackUnionTable()
         {
             if (tableCache.Count == 0)
                 return;
@@ -611,7 +611,7 @@ namespace EasyBill.Forms
                 EasyBill.Model.DataManager.GetInstance().CleanAll();
                 Messages.ShowInfo("Ripristino sale effettuato");
                 // A join or split in progress drops the buttons it picked, which are rebuilt here.
-                this.RoolbackUnionTable();
+                this.RollbackUnionTable();
                 this.PopulateButtonPanel();
                 this.RefreshTablePanel(false);
             }

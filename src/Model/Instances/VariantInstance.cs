@@ -87,19 +87,19 @@ namespace EasyBill.Model.Instances {
 
         /// <summary>
         /// Similar when the modifiers are equal and both variants are similar, or when both
-        /// variants are null. A null on one side only is never similar. vitocheck itself must not
+        /// variants are null. A null on one side only is never similar. viToCheck itself must not
         /// be null.
         /// </summary>
-        public bool IsSimilar(VariantInstance vitocheck)
+        public bool IsSimilar(VariantInstance viToCheck)
         {
             bool similar = false;
-            if (this.Variant != null && vitocheck.Variant != null)
+            if (this.Variant != null && viToCheck.Variant != null)
             {
-                similar = this.Modifier == vitocheck.Modifier && this.Variant.IsSimilar(vitocheck.Variant);
+                similar = this.Modifier == viToCheck.Modifier && this.Variant.IsSimilar(viToCheck.Variant);
             }
-            else if (this.Variant == null && vitocheck.Variant == null)
+            else if (this.Variant == null && viToCheck.Variant == null)
             {
-                similar = this.Modifier == vitocheck.Modifier;
+                similar = this.Modifier == viToCheck.Modifier;
             }
 
             return similar;

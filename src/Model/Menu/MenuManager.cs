@@ -23,17 +23,17 @@ namespace EasyBill.Model.Menu
             {
                 menuTable.Add(menu.Id,new MenuInstance(menu));
             }
-            MenuInstance tmp=(MenuInstance)menuTable[menu.Id];
+            MenuInstance menuInstance=(MenuInstance)menuTable[menu.Id];
 
             // A null result means the article did not fit; with force a further menu serving is
             // added and the add is tried once more, otherwise false is returned.
-            if (tmp.AddArticleInstance(art) == null)
+            if (menuInstance.AddArticleInstance(art) == null)
             {
                 if (force)
                 {
                     IncreaseMenuInstanceCount(menu);
 
-                    if (tmp.AddArticleInstance(art) != null)
+                    if (menuInstance.AddArticleInstance(art) != null)
                     {
                         return true;
                     }
@@ -53,8 +53,8 @@ namespace EasyBill.Model.Menu
                 return false;
             }
             
-            MenuInstance tmp = (MenuInstance)menuTable[menu.Id];
-                tmp.Count++;
+            MenuInstance menuInstance = (MenuInstance)menuTable[menu.Id];
+                menuInstance.Count++;
                 return true;
             }
 
