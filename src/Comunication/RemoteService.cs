@@ -778,7 +778,7 @@ namespace EasyBill.Comunication
             int ascii = 0;
             foreach (char c in s)
             {
-                ascii = ascii + (char)c;
+                ascii = ascii + c;
             }
             return ascii;
         }

@@ -224,10 +224,8 @@ namespace EasyBill.Forms
         /// </summary>
         private void inputPanel1_EnabledChanged(object sender, EventArgs e)
         {
-            Rectangle r;
             if (!inputPanel1.Enabled)
             {
-                r = this.inputPanel1.VisibleDesktop;
                 this.Height = formOriginalHeight;
 
                 bOk.Location = new Point(29, 248);
@@ -237,16 +235,13 @@ namespace EasyBill.Forms
             }
             else
             {
-                r = this.inputPanel1.VisibleDesktop;
-                this.Height = r.Height;
+                this.Height = this.inputPanel1.VisibleDesktop.Height;
                 
                 bOk.Location = new Point(29, 164);
                 bCancel.Location = new Point(127, 164);
 
                 this.listBox.Size = new System.Drawing.Size(234, 128);
             }
-
-            Rectangle r2 = this.inputPanel1.Bounds;
         }
 
         /// <summary>

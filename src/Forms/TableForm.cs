@@ -86,13 +86,13 @@ namespace EasyBill.Forms
             int myPnlHeight = mySz.Height - (26 + this.pnlTop.Height + 1 + this.pnlBottom.Height + 1);
             // Example: with a 240 wide screen, Width is 238; with Separator 4 and MaxCol 7, (238 -
             // 32) / 7 gives 29 by integer division.
-            tableButtonSize.Width = Convert.ToInt32((mySz.Width - (this.mainPanel.Separator * (this.mainPanel.MaxCol + 1))) / this.mainPanel.MaxCol);
+            tableButtonSize.Width = (mySz.Width - (this.mainPanel.Separator * (this.mainPanel.MaxCol + 1))) / this.mainPanel.MaxCol;
             // Height is 82.76% of the width, so 29 gives 24.
             tableButtonSize.Height = Convert.ToInt32((82.76 * tableButtonSize.Width) / 100);
 
             // Integer division drops a partial last row, so no button is ever cut off at the
             // bottom.
-            this.mainPanel.MaxRow = Convert.ToInt32((myPnlHeight - mainPanel.Separator) / (tableButtonSize.Height + this.mainPanel.Separator));
+            this.mainPanel.MaxRow = (myPnlHeight - mainPanel.Separator) / (tableButtonSize.Height + this.mainPanel.Separator);
 
         }
 
@@ -479,7 +479,6 @@ namespace EasyBill.Forms
                 else
                 {
                     orderDialog.Dispose();
-                    orderDialog = null;
                     orderDialog = new OrderDialog();
                     this.Show();
                 }
@@ -623,9 +622,9 @@ namespace EasyBill.Forms
             // Keeps the largest scale factor seen, so it never shrinks on later resizes.
             SizeF factor = this.AutoScaleFactor;
             if (factor.Height > myAutoScaleFactor.Height ||
-                this.AutoScaleFactor.Width > myAutoScaleFactor.Width)
+                factor.Width > myAutoScaleFactor.Width)
             {
-                myAutoScaleFactor = this.AutoScaleFactor.ToSize();
+                myAutoScaleFactor = factor.ToSize();
             }
         }
 

@@ -227,7 +227,7 @@ namespace EasyBill.Model
         {
             if (description != null)
             {
-                return description.ToString();
+                return description;
             }
             else
             {

@@ -81,8 +81,7 @@ namespace EasyBill.Forms.Utils
         /// </summary>
         public static DialogResult ShowQuestion(String msg)
         {
-            DialogResult result = MessageBox.Show(msg, CONFIRM, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
-            return result;
+            return MessageBox.Show(msg, CONFIRM, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
         }
 
         public static void ShowInfo(String msg)

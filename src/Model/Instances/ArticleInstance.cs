@@ -62,8 +62,8 @@ namespace EasyBill.Model.Instances
         {
             get { return count; }
             set {
-                this.count =(int) value;
-                this.quantity =(double) value;
+                this.count = value;
+                this.quantity = value;
             }
         }
 
@@ -79,7 +79,7 @@ namespace EasyBill.Model.Instances
                     this.count = 1;
                 else
                     this.count = (int)value;
-                this.quantity = (double)value;
+                this.quantity = value;
             }
         }
 
@@ -181,9 +181,6 @@ namespace EasyBill.Model.Instances
                 if (Storno)
                     s = '-' + quantity.ToString().Replace('.', ',') + "  " + article.ToString();
                 s = 'E'+" "+s;
-            }
-            else {
-                s = ""+s;
             }
 
             if (menuItemInstance != null)
