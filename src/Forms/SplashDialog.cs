@@ -55,9 +55,9 @@ namespace EasyBill.Forms
             // Repeats until the key check passes. A cancel in the licence prompt sets bClose and
             // counts as a pass, so the waiter loop is skipped and the form closes.
             while (!AutenticateKey())
-                Messages.ShowError("Codice non valido !");
+                Messages.ShowError(Messages.AUTH_ERROR);
             while (!bClose && !AutenticateWaiter())
-                Messages.ShowError("Codice non valido !");
+                Messages.ShowError(Messages.AUTH_ERROR);
             if (bClose)
             {
                 Close();

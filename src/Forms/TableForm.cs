@@ -360,7 +360,7 @@ namespace EasyBill.Forms
             if (tableCache.Count == 0)
                 return;
             if (!RemoteService.GetInstance().TableUnion(tableCache))
-                Messages.ShowError("Non è stato possibile unire sul pc. Controllare su Easybill i tavoli interessati");
+                Messages.ShowError(Messages.UNION_ERROR);
             // Refresh esplicito tavoli
             if (tableCache.Count > 0)
                 RefreshData(true);
@@ -384,7 +384,7 @@ namespace EasyBill.Forms
             if (tableCache.Count == 0)
                 return;
             if (!RemoteService.GetInstance().TableDivision(tableCache))
-                Messages.ShowError("Non è stato possibile dividere sul pc. Controllare su Easybill i tavoli interessati");
+                Messages.ShowError(Messages.DIVISION_ERROR);
             // Refresh esplicito tavoli
             if (tableCache.Count > 0)
                 RefreshData(true);
@@ -458,7 +458,7 @@ namespace EasyBill.Forms
             selectedTableButton = myTableButton;
             // bConferma.Enabled is true only while a join or split is armed, so this branch is the
             // plain order mode.
-            if (!this.bLiberaEnabled && !this.bConferma.Enabled && !selectedTableButton.GetState().Equals("U"))
+            if (!this.bLiberaEnabled && !this.bConferma.Enabled && !selectedTableButton.GetState().Equals(Table.UNION))
             {
                 orderDialog.SelTable = myTableButton.Table;
                 lDescrBottom.Visible = true;
@@ -485,7 +485,7 @@ namespace EasyBill.Forms
             }
             else if (this.bLiberaEnabled)
             {
-                if (selectedTableButton.GetState().Equals("P"))
+                if (selectedTableButton.GetState().Equals(Table.ORDERTOFREEBILL))
                 {
                     System.Windows.Forms.DialogResult result = Messages.ShowQuestion("Liberare il tavolo nr.  " + selectedTableButton.Table.Code.ToString());
                     if (result == DialogResult.Yes)
@@ -510,7 +510,7 @@ namespace EasyBill.Forms
                 if (this.iUnione.Checked)
                 {
                     // se è libero lo aggiungo altrimenti niente...
-                    if (selectedTableButton.GetState().Equals("L"))
+                    if (selectedTableButton.GetState().Equals(Table.FREE))
                     {
                         // Only the first free table picked is kept as the key of the join.
                         if (this.selectedUnionKeyTable == null)
@@ -522,7 +522,7 @@ namespace EasyBill.Forms
                 else if (this.iDivisione.Checked)
                 {
                     // se è unito lo aggiungo altrimenti niente...
-                    if (selectedTableButton.GetState().Equals("U"))
+                    if (selectedTableButton.GetState().Equals(Table.UNION))
                     {
                         // ok aggiungo
                         RemoveUnionTableCache();
@@ -549,8 +549,8 @@ namespace EasyBill.Forms
         #region Keyboard management
 
         /// <summary>
-        /// Virtual key codes from the hook: 0x25 and 0x27 are the left and right arrows, which turn
-        /// pages only when one exists.
+        /// Virtual key codes from the hook: the left and right arrows turn pages only when one
+        /// exists.
         /// </summary>
         private void TableFormHookEvent(HookEventArgs e, KeyBoardInfo keyBoardInfo)
         {
@@ -571,11 +571,11 @@ namespace EasyBill.Forms
                             comboRooms.SelectedIndex = index + 1;
                     }
                     break;
-                case 0x25:
+                case (int)Keys.Left:
                     if (mainPanel.HasPrev()) this.bPagePrev_Click(this, new EventArgs());
                     break;
 
-                case 0x27:
+                case (int)Keys.Right:
                     if (mainPanel.HasNext()) this.bPageNext_Click(this, new EventArgs());
                     break;
                 default: break;
@@ -604,11 +604,11 @@ namespace EasyBill.Forms
         /// </summary>
         private void CleanRoomsServer()
         {
-            System.Windows.Forms.DialogResult result = Messages.ShowQuestion("Verrà rispristinata la situazione iniziale delle sale.\nVuoi continuare?");
+            System.Windows.Forms.DialogResult result = Messages.ShowQuestion(Messages.CLEAN_ROOMS);
             if (result == DialogResult.Yes)
             {
                 EasyBill.Model.DataManager.GetInstance().CleanAll();
-                Messages.ShowInfo("Ripristino sale effettuato");
+                Messages.ShowInfo(Messages.CLEAN_ROOMS_COMPLETE);
                 // A join or split in progress drops the buttons it picked, which are rebuilt here.
                 this.RollbackUnionTable();
                 this.PopulateButtonPanel();

@@ -139,7 +139,7 @@ namespace EasyBill.Comunication.Socket
                 // communication error.
                 if (responseData.Length == 0)
                 {
-                    this.output.Message = "Errore di Comunicazione";
+                    this.output.Message = Forms.Utils.Messages.COMM_GENERIC_ERROR;
                     this.output.Error = true;
                 }
                 else
@@ -187,7 +187,7 @@ namespace EasyBill.Comunication.Socket
             this.completed = true;
             this.output = new OutputMessage();
             this.output.Error = true;
-            this.output.Message = "Connection Server Timeout";
+            this.output.Message = Forms.Utils.Messages.TIMEOUT_ERROR;
         }
 
 

@@ -58,49 +58,49 @@ namespace EasyBill.Forms.Buttons
             switch (this.table.State) 
             {
                 // Tavolo libero
-                case "L":
+                case Table.FREE:
                     this.BackColor = Color.FromArgb(128, 255, 128);
                     break;
 
                 // Tavolo occupato
-                case "O":
+                case Table.NOTFREE:
                     
                     this.BackColor = Color.Red;
                     // An occupied table with items still to send is promoted to "OE" here, so
                     // painting can change the state itself.
                     if (this.table.GetToExportList().Count > 0)
                     {
-                        this.table.State = "OE";
+                        this.table.State = Table.NOTFREETOEXPORT;
                         this.BackColor = Color.DarkSlateBlue;
                         this.ForeColor = Color.Red;
                     }
                     break;
 
                 // Tavolo occupato con articoli in uscita
-                case "OE":
+                case Table.NOTFREETOEXPORT:
                     this.BackColor = Color.DarkSlateBlue;
                     this.ForeColor = Color.Red;
                     break;
 
                 // Tavolo in apparecchiatura
-                case "I":
+                case Table.ORDERTOFREE:
                     this.BackColor = Color.Yellow;
                     break;
                     
                 // Tavolo in prenotazione
-                case "P":
+                case Table.ORDERTOFREEBILL:
                     this.BackColor = Color.Yellow;
                     this.ForeColor = Color.Blue;
                     break;
 
                 // Tavolo riservato
-                case "R":
+                case Table.RESERVED:
                     this.BackColor = Color.BlueViolet;
                     break;
 
                 // A joined table keeps the free colour but uses the disabled rectangle style;
                 // nothing here sets the style back once it leaves "U".
-                case "U":
+                case Table.UNION:
                     this.BackColor = Color.FromArgb(128, 255, 128);
                     this.ButtonStyle = ColorButton.ButtonStyles.RectangleDisabled;
                     break;
@@ -135,21 +135,21 @@ namespace EasyBill.Forms.Buttons
             switch(table.State) 
             {
                 // Tavolo UNIONE
-                case "U":
+                case Table.UNION:
                     break;
 
-                case "L":
+                case Table.FREE:
                     if (table.GetToExportList().Count > 0)
                     {
-                        table.State = "O";
+                        table.State = Table.NOTFREE;
                     }
                     break;
 
-                case "O":
+                case Table.NOTFREE:
                     // Stato in uscita
                     if (table.GetToExportList().Count > 0)
                     {
-                        table.State = "OE";
+                        table.State = Table.NOTFREETOEXPORT;
                     }
                     else
                     {
@@ -163,44 +163,44 @@ namespace EasyBill.Forms.Buttons
                             ai = (ArticleInstance)bdi;
                             if (!ai.IsSpacer && ai.Article.Closing)
                             {
-                                table.State = "I";
+                                table.State = Table.ORDERTOFREE;
                                 break;
                             }
                         }                        
                     }
                     break;
                 
-                case "OE":
+                case Table.NOTFREETOEXPORT:
                     // Stato in uscita
                     if (table.GetToExportList().Count == 0)
-                        table.State = "O";
+                        table.State = Table.NOTFREE;
                     else
-                        table.State = "OE";
+                        table.State = Table.NOTFREETOEXPORT;
                     break;
 
-                case "I":
+                case Table.ORDERTOFREE:
                 
                     // Stato in uscita
                     if (table.GetToExportList().Count > 0)
-                        table.State = "OE";
+                        table.State = Table.NOTFREETOEXPORT;
 
                     break;
 
-                case "P":
+                case Table.ORDERTOFREEBILL:
 
                     // Stato in uscita
                     if (table.GetToExportList().Count > 0)
-                        table.State = "OE";
+                        table.State = Table.NOTFREETOEXPORT;
 
                     break;
 
                 // A reserved table becomes "O" as soon as the user has selected something, and the
                 // next update can move it on to "OE".
-                case "R":
+                case Table.RESERVED:
                     // Se il tavolo è un tavolo riservato e mi viene sempre richiesto l'aggiornamento 
                     // per aggiungere articoli, passo direttamente in modo imputazione
                     if (table.UserSelectedList.Count > 0)
-                        table.State = "O";
+                        table.State = Table.NOTFREE;
 
                     break;
                         
